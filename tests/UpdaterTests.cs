@@ -1,8 +1,11 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
+using System.IO;
 using System.Net;
 using System.Net.Sockets;
 using System.Reflection;
+using System.Text;
 using System.Threading;
 using System.Windows.Forms;
 using DrameLia.Support.Updater.V1;
@@ -144,5 +147,56 @@ public class UpdaterTests : IDisposable
         Assert.Equal(1, ((ProgressBar)Window.Controls["prgProgress"]).Value);
         Assert.Equal("a.txt", ((ListBox)Window.Controls["lstFiles"]).Items[0]);
         Assert.Empty(UpdaterProgram.CurrentFile);
+    }
+
+    [Fact]
+    public void SleepWithTheWindowClosedStillLetsTheDownloadsThrough()
+    {
+        frmUpdate Window = new frmUpdate();
+        Window.Dispose();
+        Set("Interface", Window);
+        Files["a.dat"] = new byte[] { 1 };
+        ThreadedDownloader Downloader = new ThreadedDownloader(Url, "");
+        List<string> Done = new List<string>();
+        Downloader.DownloadComplete += (s, e) => Done.Add(e.Filename);
+        Downloader.AddFile("a.dat");
+        for (int Tries = 0; Downloader.Running && Tries < 100; Tries++) UpdaterProgram.Sleep(50);
+
+        Assert.Equal(new[] { "a.dat" }, Done);
+    }
+
+    static void Complete(string Name, string Text)
+    {
+        typeof(UpdaterProgram).GetMethod("Downloader_DownloadComplete", BindingFlags.Static | BindingFlags.NonPublic)
+            .Invoke(null, new object[] { null, new DownloadedFileEventArgs(Name, Encoding.Default.GetBytes(Text)) });
+    }
+
+    [Fact]
+    public void TheNextReleaseIsFoundAndOnlyListedFilesInsideTheirFolderAreWritten()
+    {
+        string Folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString())).FullName + "/";
+        ThreadedDownloader Downloader = new ThreadedDownloader(Url, "FastConvertIC/");
+        Downloader.Stop();
+        Set("Downloader", Downloader);
+        Set("Interface", null);
+        Set("Path", Folder);
+        Set("CurrentRelease", 1);
+        Set("CurrentFile", new Queue<string>());
+        Set("Files", new List<string>());
+        typeof(UpdaterProgram).GetField("paths", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, new Hashtable());
+
+        Complete("1.dat", "2\n");
+        Assert.Equal("2/", UpdaterProgram.nextUpdate);
+        Assert.Equal(2, UpdaterProgram.AvailableRelease);
+
+        string[] List = { "a.txt|<EXECUTABLE>", "../up.txt|<EXECUTABLE>", "b.txt|<EXECUTABLE>sub/../../", "c.txt|/tmp/", "no separator", "d.txt|<EXECUTABLE>", "" };
+        Complete("2/update.lst", string.Join(Environment.NewLine, List));
+        Assert.Equal(2, UpdaterProgram.TotalCount);
+        Complete("2/files/a.txt", "new");
+        Complete("2/files/../up.txt", "outside");
+
+        Assert.Equal("new", File.ReadAllText(Folder + "a.txt"));
+        Assert.Equal(1, UpdaterProgram.CompletedCount);
+        Assert.False(File.Exists(Folder + "../up.txt"));
     }
 }

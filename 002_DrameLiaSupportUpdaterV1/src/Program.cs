@@ -69,6 +69,7 @@ namespace DrameLia.Support.Updater.V1
             if (Interface == null || Interface.IsDisposed || Interface.timer.Enabled)
             {
                 Thread.Sleep(Milliseconds);
+                if (Interface != null && Interface.IsDisposed) Application.DoEvents();
                 return;
             }
 
@@ -86,6 +87,7 @@ namespace DrameLia.Support.Updater.V1
                 ProcessStartInfo info = new ProcessStartInfo();
                 info.Verb = "runas";
                 info.FileName = Assembly.GetEntryAssembly().Location;
+                if (Arguments != null && Arguments.Length > 0) info.Arguments = "\"" + Arguments[0] + "\"";
                 Process.Start(info);
                 return;
             }
@@ -208,7 +210,7 @@ namespace DrameLia.Support.Updater.V1
         {
             if (e.Filename == CurrentRelease.ToString() + ".dat")
             {
-                string newRelease = Encoding.Default.GetString(e.Data);
+                string newRelease = Encoding.Default.GetString(e.Data).Trim();
                 if (newRelease.ToLower() == "current")
                 {
                     MessageBox.Show(Interface, "You already have the most recent update.", "DrameLia Updater", MessageBoxButtons.OK, MessageBoxIcon.Information);
@@ -258,6 +260,13 @@ namespace DrameLia.Support.Updater.V1
                 foreach (string s in files)
                 {
                     string[] i = Regex.Split(s, @"[|]");
+                    // An entry names its folder by a token, and its file stays inside that folder.
+                    string folder = i.Length < 2 ? null : Regex.Replace(i[1], "^<(EXECUTABLE|SYSTEM|WINDOWS)>", "");
+                    if (folder == null || folder == i[1] || System.IO.Path.IsPathRooted(folder + i[0]) || Regex.IsMatch(folder + i[0], @"(^|[\\/])\.\.([\\/]|$)"))
+                    {
+                        TotalCount--;
+                        continue;
+                    }
 
                     if (i[1].Contains("<EXECUTABLE>")) i[1] = i[1].Replace("<EXECUTABLE>", Path);
                     if (i[1].Contains("<SYSTEM>")) i[1] = i[1].Replace("<SYSTEM>", Environment.GetFolderPath(Environment.SpecialFolder.System) + "\\");

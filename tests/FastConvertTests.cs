@@ -29,7 +29,7 @@ public class FastConvertTests
         typeof(Program).GetProperty(Name, BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic).SetValue(null, Value);
     }
 
-    static string Folder()
+    internal static string Folder()
     {
         return Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString())).FullName;
     }

@@ -174,7 +174,7 @@ public class UpdaterTests : IDisposable
     [Fact]
     public void TheNextReleaseIsFoundAndOnlyListedFilesInsideTheirFolderAreWritten()
     {
-        string Folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString())).FullName + "/";
+        string Folder = FastConvertTests.Folder() + "/";
         ThreadedDownloader Downloader = new ThreadedDownloader(Url, "FastConvertIC/");
         Downloader.Stop();
         Set("Downloader", Downloader);

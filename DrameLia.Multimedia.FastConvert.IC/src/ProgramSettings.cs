@@ -98,10 +98,10 @@ namespace DrameLia.Multimedia.FastConvert.IC {
              */
             if (this.NamingScheme != BatchNamingSchemes.Alphanumeric
                     && this.NamingScheme != BatchNamingSchemes.Numeric
-                    && (int)this.NamingScheme != 0)
+                    && this.NamingScheme != BatchNamingSchemes.Original)
             {
-                // Any value other than Alphanumeric, Numeric or 0 is reset to Original, so a bad
-                // stored integer never survives a load.
+                // Any value other than Alphanumeric, Numeric or Original is reset to Original, so a
+                // bad stored integer never survives a load.
                 this.NamingScheme = BatchNamingSchemes.Original;                
             }
         }
